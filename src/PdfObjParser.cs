@@ -538,7 +538,7 @@ namespace WELROTOR.SIX
         public void RemoveBlocoTexto(int idxIni, int idxFim)
         {
             if (idxFim == 0) idxFim = objs.Count - 1;
-            idxFim -= idxIni == 0 ? 0 : idxIni - 1;
+            idxFim -= idxIni - 1;
             objs.RemoveRange(idxIni, idxFim);
         }
     }

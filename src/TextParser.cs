@@ -21,10 +21,11 @@ namespace WELROTOR.SIX
                 int iEnd = strSource.IndexOf(strEnd);
                 if (iEnd != -1)
                 {
-                    if (includeEnd) iEnd += strEnd.Length;
+                    int iRest = iEnd + strEnd.Length;
+                    if (includeEnd) iEnd = iRest;
                     result[0] = strSource.Substring(0, iEnd);
-                    if (iEnd + strEnd.Length < strSource.Length)
-                        result[1] = strSource.Substring(iEnd + strEnd.Length);
+                    if (iRest < strSource.Length)
+                        result[1] = strSource.Substring(iRest);
                 }
             }
             else
@@ -225,7 +226,7 @@ namespace WELROTOR.SIX
                     return DateTime.MinValue.ToString(format);
 
             }
-            dtRet = new DateTime(int.Parse(m.Groups[3].Value), int.Parse(m.Groups[2].Value), int.Parse(m.Groups[1].Value), 0, 0, 0);
+            dtRet = new DateTime(CultureInfo.InvariantCulture.Calendar.ToFourDigitYear(int.Parse(m.Groups[3].Value)), int.Parse(m.Groups[2].Value), int.Parse(m.Groups[1].Value), 0, 0, 0);
             if (String.IsNullOrEmpty(m.Groups[4].Value))
             {
                 return dtRet.ToString(format);
