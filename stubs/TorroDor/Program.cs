@@ -11,12 +11,18 @@ namespace TorroDor
     {
         public static void Main(string[] args)
         {
-            Uri address = new Uri(args.Length > 0 ? args[0] : "http://127.0.0.1:8733/TorroDor");
+            string address = args.Length > 0 ? args[0] : "http://127.0.0.1:8733/TorroDor";
+            Open(address);
+            Console.WriteLine("TorroDor stand-in listening on " + address);
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        public static ServiceHost Open(string address)
+        {
             ServiceHost host = new ServiceHost(new TorroDorService());
             host.AddServiceEndpoint(typeof(TorroDorSoap), new BasicHttpBinding(), address);
             host.Open();
-            Console.WriteLine("TorroDor stand-in listening on " + address);
-            Thread.Sleep(Timeout.Infinite);
+            return host;
         }
     }
 }

@@ -20,9 +20,7 @@ namespace WELROTOR.SIX.Tests
             free.Start();
             string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/TorroDor";
             free.Stop();
-            host = new ServiceHost(new TorroDorService());
-            host.AddServiceEndpoint(typeof(TorroDorSoap), new BasicHttpBinding(), address);
-            host.Open();
+            host = Program.Open(address);
             factory = new ChannelFactory<TorroDorSoap>(new BasicHttpBinding(), new EndpointAddress(address));
             client = factory.CreateChannel();
         }
