@@ -116,7 +116,7 @@ namespace iTextSharp.text.pdf.parser
         /// <summary>The image's lower-left corner on the page.</summary>
         public Vector GetStartPoint()
         {
-            return new Vector((float)image.Bounds.Left, (float)image.Bounds.Bottom);
+            return new Vector((float)image.BoundingBox.Left, (float)image.BoundingBox.Bottom);
         }
 
         public PdfImageObject GetImage()
