@@ -277,7 +277,7 @@ namespace WELROTOR.SIX
         public static string GetDecimalUS(string value)
         {
             if (String.IsNullOrEmpty(value)) return null;
-            string decimalRegexBR =@"(?:[^\d\.,]|^)(-?(?:\d+|\d{1,3}(?:\,\d{3})+)(?:.\d{1,})?)(?:$|\.[$\s]|[^\d\.,])";
+            string decimalRegexBR =@"(?:[^\d\.,]|^)(-?(?:\d+|\d{1,3}(?:\,\d{3})+)(?:\.\d{1,})?)(?:$|\.[$\s]|[^\d\.,])";
             return decimal.Parse(TextParser.GetDecimalByRegex(value, decimalRegexBR), NumberFormatInfo.InvariantInfo).ToString("0.00", NumberFormatInfo.InvariantInfo);
         }
 

@@ -75,6 +75,7 @@ namespace WELROTOR.SIX.Tests
             Assert.Equal("1234.56", TextParser.GetDecimal("R$ 1.234,56"));
             Assert.Equal("1234,6", TextParser.GetDecimalMask("1.234,56", "0.0", new System.Globalization.CultureInfo("pt-BR")));
             Assert.Equal("1234.56", TextParser.GetDecimalUS("$1,234.56"));
+            Assert.Equal("10.00", TextParser.GetDecimalUS("10 20"));
             Assert.Equal("0", TextParser.GetDecimalByRegex("sem valor", @"(\d+)"));
         }
 
