@@ -165,7 +165,7 @@ namespace WELROTOR.SIX
         public static void ApagaTextoApartirDe(ref string texto, string textoProcura)
         {
             int iInicio = texto.IndexOf(textoProcura);
-            if (iInicio > 0)
+            if (iInicio >= 0)
             {
                 texto = texto.Remove(iInicio);
             }
