@@ -195,12 +195,14 @@ namespace WELROTOR.SIX
 
             PdfObj pdf;
             int temp = current;
+            int tempL = currentLine;
             SetCurrent(0);
             while ((pdf = Read()) != null)
             {
                 textoSb.Append(pdf.value);
             }
             SetCurrent(temp);
+            currentLine = tempL;
             return textoSb.ToString().Trim();
         }
 
@@ -528,9 +530,11 @@ namespace WELROTOR.SIX
         public void RemoveBlocoTexto(string Inicio, string Final)
         {
             PdfObj objini = objs.Find(a => a.value.Contains(Inicio));
+            if (objini == null) return;
             PdfObj primeiroIni = objs.Find(a => PdfObj.SameLine(a, objini) == 0);
             int idxIni = objs.IndexOf(primeiroIni);
             PdfObj objfin = objs.Find(a => a.value.Contains(Final));
+            if (objfin == null) return;
             PdfObj primeiroFin = objs.FindLast(a => PdfObj.SameLine(a, objfin) == 0);
             int idxFin = objs.IndexOf(primeiroFin);
             RemoveBlocoTexto(idxIni, idxFin);
@@ -576,7 +580,8 @@ namespace WELROTOR.SIX
                 pdfObj.X = renderInfo.GetStartPoint()[0];
                 pdfObj.Y = renderInfo.GetStartPoint()[1];
 
-                pdfObj.image = new Bitmap(renderInfo.GetImage().GetDrawingImage());
+                using (System.Drawing.Image drawingImage = renderInfo.GetImage().GetDrawingImage())
+                    pdfObj.image = new Bitmap(drawingImage);
                 objs.Add(pdfObj);
             }
             catch
