@@ -277,8 +277,8 @@ namespace WELROTOR.SIX
         public static string GetDecimalUS(string value)
         {
             if (String.IsNullOrEmpty(value)) return null;
-            string decimalRegexBR =@"(?:[^\d\.,]|^)(-?(?:\d+|\d{1,3}(?:\,\d{3})+)(?:\.\d{1,})?)(?:$|\.[$\s]|[^\d\.,])";
-            return decimal.Parse(TextParser.GetDecimalByRegex(value, decimalRegexBR), NumberFormatInfo.InvariantInfo).ToString("0.00", NumberFormatInfo.InvariantInfo);
+            string decimalRegexUS =@"(?:[^\d\.,]|^)(-?(?:\d+|\d{1,3}(?:\,\d{3})+)(?:\.\d{1,})?)(?:$|\.[$\s]|[^\d\.,])";
+            return decimal.Parse(TextParser.GetDecimalByRegex(value, decimalRegexUS), NumberFormatInfo.InvariantInfo).ToString("0.00", NumberFormatInfo.InvariantInfo);
         }
 
         public static string Cut(this string s, string tok, string tok2)
