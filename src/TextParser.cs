@@ -77,9 +77,7 @@ namespace WELROTOR.SIX
         {
             int i;
             int fim = 0;
-            string textoRet;
             string valor = "";
-            textoRet = txt;
             char charAnt = '_';
             try
             {
@@ -124,9 +122,7 @@ namespace WELROTOR.SIX
         {
             int i;
             int fim;
-            string textoRet;
             string valor = "";
-            textoRet = txt;
             char charAnt = '_';
             try
             {
@@ -288,16 +284,13 @@ namespace WELROTOR.SIX
 
         public static byte[] CorrectPDFHeader(byte[] buffer)
         {
-            System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
-
-            String msg = encoding.GetString(buffer);
             if (buffer[0] == 0x25 && buffer[1] == 0x50 && buffer[2] == 0x44 && buffer[3] == 0x46)
             {
                 return buffer;
             }
 
             List<byte> l = new List<byte>();
-            l.AddRange(buffer.ToList());
+            l.AddRange(buffer);
             l.Insert(0, 0x25);
             l.Insert(1, 0x50);
             l.Insert(2, 0x44);
