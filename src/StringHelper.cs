@@ -93,7 +93,7 @@ namespace WELROTOR.SIX
                 Ponderacao = 2;
                 for (int i = (Chave.Length - 2); i >= 0; i--)
                 {
-                    Soma += Convert.ToInt16(Convert.ToChar(Chave[i]).ToString()) * Ponderacao;
+                    Soma += Convert.ToInt16(Chave[i].ToString()) * Ponderacao;
                     Ponderacao++;
                     if (Ponderacao > 9) Ponderacao = 2;
                 }
