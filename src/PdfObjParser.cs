@@ -377,10 +377,10 @@ namespace WELROTOR.SIX
                 if (regex.IsMatch(Line))
                 {
                     int targetline = currentLine;
-                    int tmparynum = current;
-                    int currline = tmparynum;
+                    int lineEnd = current;
+                    int currline = lineEnd;
 
-                    while (tmparynum > targetline)
+                    while (lineEnd > targetline)
                     {
                         current = currline;
                         if (regex.IsMatch(ReadToLineEnd()))
@@ -416,10 +416,10 @@ namespace WELROTOR.SIX
                 if (regex.IsMatch(Line))
                 {
                     int targetline = currentLine;
-                    int tmparynum = current;
-                    int currline = tmparynum;
+                    int lineEnd = current;
+                    int currline = lineEnd;
 
-                    while (tmparynum > targetline)
+                    while (lineEnd > targetline)
                     {
                         current = currline;
                         if (regex.IsMatch(ReadToLineEnd()))
